@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks a live enemy: GameController.Update counts the active ones as the enemies left.
+/// </summary>
+public class EnemiesCounter : MonoBehaviour {
+}
