@@ -41,6 +41,7 @@ public class GameController : MonoBehaviour
         pauseBtn = GameObject.Find("PauseBtn");
         alertPanel = GameObject.Find("AlertPanel");
         reviewPanel = GameObject.Find("Review");
+        updateitemsStore = GameObject.Find("UpdateItemsStore");
         txtEnemiesLeft = GameObject.Find("ELengthLeft").GetComponent<Text>();
         txtEnemiesTotal = GameObject.Find("ELengthTotal").GetComponent<Text>();
         totalScore = GameObject.Find("TotalScore").GetComponent<Text>();
@@ -72,6 +73,7 @@ public class GameController : MonoBehaviour
         }
 
         reviewPanel.gameObject.SetActive(false);
+        updateitemsStore.gameObject.SetActive(false);
 
         pausePanel.gameObject.SetActive(false);
         clearPanel.gameObject.SetActive(false);
