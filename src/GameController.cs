@@ -170,20 +170,17 @@ public class GameController : MonoBehaviour
                 // an earlier one leaves it alone.
                 if (LevelController.levelSelected == PlayerPrefs.GetInt("CurrentLevelG"))
                 {
-                    LevelController.levelSelected++;
-                    PlayerPrefs.SetInt("CurrentLevelG", LevelController.levelSelected);
+                    PlayerPrefs.SetInt("CurrentLevelG", LevelController.levelSelected + 1);
                 }
 
-                // With the first branch taken, levelSelected rises by two overall, e.g. 3 → 4
-                // saved, then 5 in memory.
+                // Every clear selects the next level, e.g. clearing 3 saves 4 above and selects 4.
                 LevelController.levelSelected++;
             }
             else if (PlayerPrefs.GetInt("EnvSelected") == 1)
             {
                 if (LevelController.levelSelected == PlayerPrefs.GetInt("CurrentLevelD"))
                 {
-                    LevelController.levelSelected++;
-                    PlayerPrefs.SetInt("CurrentLevelD", LevelController.levelSelected);
+                    PlayerPrefs.SetInt("CurrentLevelD", LevelController.levelSelected + 1);
                 }
 
                 LevelController.levelSelected++;
@@ -192,8 +189,7 @@ public class GameController : MonoBehaviour
             {
                 if (LevelController.levelSelected == PlayerPrefs.GetInt("CurrentLevelS"))
                 {
-                    LevelController.levelSelected++;
-                    PlayerPrefs.SetInt("CurrentLevelS", LevelController.levelSelected);
+                    PlayerPrefs.SetInt("CurrentLevelS", LevelController.levelSelected + 1);
                 }
 
                 LevelController.levelSelected++;
