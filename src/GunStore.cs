@@ -274,6 +274,8 @@ public class GunStore : MonoBehaviour
 
     public void BuyMore()
     {
+        WarningPanel.gameObject.SetActive(false);
+        Get1000Coins();
     }
 
     public void CongraPanelDone()
