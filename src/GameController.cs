@@ -140,15 +140,14 @@ public class GameController : MonoBehaviour
     IEnumerator Delay(float delayTime)
     {
         yield return new WaitForSeconds(delayTime);
-        // Freezing time stops Update's scaled timers, but coroutines already waiting finish
-        // because time had passed before this point.
-        Time.timeScale = 0f;
-        clearPanel.gameObject.SetActive(true);
 
-        // Shares the counter with the fail path, so a level that already failed never advances
-        // here.
+        // Shares the counter with the fail path, so a level that already failed is neither shown
+        // as cleared nor advanced here.
         if (adCounter < 1)
         {
+            // Freezing time stops Update's scaled timers, and with them the Delay coroutines that
+            // Update keeps starting.
+            Time.timeScale = 0f;
             clearPanel.gameObject.SetActive(true);
 
             if (PlayerPrefs.GetInt("Review") != 1)
