@@ -200,6 +200,8 @@ public class StartScene : MonoBehaviour
 		settingPanel.gameObject.SetActive (false);
 		buttonsBar.GetComponent<Animator> ().SetBool ("Exit", false);
 		otherButtons.GetComponent<Animator> ().SetBool ("Exit", false);
+		musicController.volume = PlayerPrefs.GetFloat ("MusicVol");
+		AudioListener.volume = PlayerPrefs.GetFloat ("SoundVol");
 
 	}
 
