@@ -7,6 +7,7 @@ using UnityEngine.SceneManagement;
 public class VideoController : MonoBehaviour
 {
 	private string videoName = "Video.mp4";
+	private Coroutine video;
 
 	void Awake()
 	{
@@ -14,7 +15,7 @@ public class VideoController : MonoBehaviour
 		// movie call returns.
 		if (PlayerPrefs.GetInt ("VideoPlayed") == 0) {
 		
-			StartCoroutine (StartVideo ());
+			video = StartCoroutine (StartVideo ());
 		}
 	}
 
@@ -29,6 +30,6 @@ public class VideoController : MonoBehaviour
 
 	public void SkipVideo()
 	{
-		StopCoroutine (StartVideo ());
+		if (video != null) StopCoroutine (video);
 	}
 }
