@@ -20,17 +20,17 @@ public class TerrainTextureChanger : MonoBehaviour {
 	{
 		// Always three splat layers tiled every 10 by 10 units. Each environment must supply at
 		// least three textures.
-		SplatPrototype[] x=new SplatPrototype[3];
+		SplatPrototype[] splatPrototypes=new SplatPrototype[3];
 
 		for(int i=0;i<3;i++)
 		{
-			x[i]=new SplatPrototype();
-			x[i].texture=availbleEnviroments[PlayerPrefs.GetInt("EnvSelected")].TerrainTextures[i];
-			x[i].tileSize=new Vector2(10,10);
+			splatPrototypes[i]=new SplatPrototype();
+			splatPrototypes[i].texture=availbleEnviroments[PlayerPrefs.GetInt("EnvSelected")].TerrainTextures[i];
+			splatPrototypes[i].tileSize=new Vector2(10,10);
 
 		}
 
-		terraindata.splatPrototypes=x;
+		terraindata.splatPrototypes=splatPrototypes;
 
 	}
 
