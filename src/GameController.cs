@@ -16,7 +16,7 @@ public class GameController : MonoBehaviour
     public static bool FailerFlag = false;
     int enemiesLength;
     Text txtEnemiesLeft, txtEnemiesTotal;
-    GameObject pausePanel, clearPanel, failPanel, pauseBtn, alertPanel, updateitemsStore, reviewPanel;
+    GameObject pausePanel, clearPanel, failPanel, pauseBtn, alertPanel, updateItemsStore, reviewPanel;
     GameObject enemies;
     Text totalScore, currentLevel;
     Animator[] refugesAnim;
@@ -41,7 +41,7 @@ public class GameController : MonoBehaviour
         pauseBtn = GameObject.Find("PauseBtn");
         alertPanel = GameObject.Find("AlertPanel");
         reviewPanel = GameObject.Find("Review");
-        updateitemsStore = GameObject.Find("UpdateItemsStore");
+        updateItemsStore = GameObject.Find("UpdateItemsStore");
         txtEnemiesLeft = GameObject.Find("ELengthLeft").GetComponent<Text>();
         txtEnemiesTotal = GameObject.Find("ELengthTotal").GetComponent<Text>();
         totalScore = GameObject.Find("TotalScore").GetComponent<Text>();
@@ -73,7 +73,7 @@ public class GameController : MonoBehaviour
         }
 
         reviewPanel.gameObject.SetActive(false);
-        updateitemsStore.gameObject.SetActive(false);
+        updateItemsStore.gameObject.SetActive(false);
 
         pausePanel.gameObject.SetActive(false);
         clearPanel.gameObject.SetActive(false);
@@ -211,7 +211,7 @@ public class GameController : MonoBehaviour
 
     public void UpdateItemsStore()
     {
-        updateitemsStore.gameObject.SetActive(true);
+        updateItemsStore.gameObject.SetActive(true);
     }
 
     public void Resume()
